@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HideMeshRendererOnStart : MonoBehaviour
+{
+    void Start()
+    {
+        // Throws if no MeshRenderer is on this object.
+        GetComponent<MeshRenderer>().enabled = false;
+    }
+}
