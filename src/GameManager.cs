@@ -102,3 +102,14 @@ public class GameManager : MonoBehaviour
     }
 
 }
+public enum GameState
+{
+    PLAYING,
+    WIN,
+    LOSE
+}
+public enum LightState
+{
+    DIRECTIONAL,
+    CANDLE
+}

@@ -56,3 +56,9 @@ public class HitPlayerDetector : MonoBehaviour
         }
     }
 }
+public enum MyDetectorType
+{
+    Obstacle,
+    Win,
+    CheckPoint
+}
