@@ -82,6 +82,8 @@ public static class Scenes
         Detector(saw, MyDetectorType.Obstacle, true, 0.5f);
         var sawMove = saw.AddComponent<MovableObs>();
         sawMove.objectToMove = saw.transform;
+        sawMove.myRigidBody = saw.AddComponent<Rigidbody>();
+        sawMove.myRigidBody.isKinematic = true;
         sawMove.direction = ObstacleMoveDir.RIGHT;
         sawMove.distance = 8f;
         sawMove.speed = 4f;
