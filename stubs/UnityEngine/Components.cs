@@ -65,7 +65,6 @@ namespace UnityEngine
 
     public class LineRenderer : Component
     {
-        public bool enabled = true;
         public int positionCount;
         Vector3[] positions = new Vector3[0];
         public void SetPositions(Vector3[] p) => positions = (Vector3[])p.Clone();

@@ -80,7 +80,6 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1);
         public static Color green => new Color(0, 1, 0);
         public static Color Lerp(Color x, Color y, float t) => new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     public struct Rect
