@@ -96,6 +96,7 @@ public class HiResScreenShots : MonoBehaviour
         screenTexture.Apply();
         byte[] bytes = screenTexture.EncodeToPNG();
         File.WriteAllBytes(filename, bytes);
+        Destroy(screenTexture);
         print("screenshot done");
     }
     IEnumerator captureScreenshotStore()
@@ -107,16 +108,15 @@ public class HiResScreenShots : MonoBehaviour
         PlayerPrefs.SetInt("Screenshot", screenshotCount);
         Debug.Log("starting to take screenshot");
         yield return new WaitForEndOfFrame();
-        // No separator is added after dataPath, so the file lands beside the data folder with the
-        // folder name as a prefix.
-        string filename = Application.dataPath +
-            SceneManager.GetActiveScene().name + "_" + screenshotCount + "_" + Screen.width + "X" +Screen.height +".png";
+        string filename = Application.dataPath + "/" +
+            SceneManager.GetActiveScene().name + "_" + screenshotCount + "_" + Screen.width + "X" +Screen.height +".jpg";
         Texture2D screenTexture = new Texture2D(Screen.width, Screen.height);
         print(screenTexture.format);
         screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         screenTexture.Apply();
         byte[] bytes = screenTexture.EncodeToJPG();
         File.WriteAllBytes(filename, bytes);
+        Destroy(screenTexture);
         print("screenshot store done");
     }
 }

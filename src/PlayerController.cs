@@ -135,6 +135,7 @@ public class PlayerController : MonoBehaviour
         {
             myDirectionalLight.DOKill();
             myCandleLight.DOKill();
+            DeactivateLowCandle();
             myDirectionalLight.gameObject.SetActive(true);
             myDirectionalLight.DOIntensity(myDirectionalLightDefaultInsensity, 0.1f);
             myCandleLight.DOIntensity(0f,0.1f).OnComplete(() =>

@@ -77,6 +77,8 @@ public class GameTests
         Assert.Equal("0", lights.text);
         Assert.True(Player.myCandleLowLight.gameObject.activeSelf);
         Assert.Equal(LightState.CANDLE, Game.currentLightState);
+        Game.Lose();
+        Assert.False(Player.myCandleLowLight.gameObject.activeSelf);
     }
 
     [Fact]
@@ -266,11 +268,11 @@ public class GameTests
         Hold(0.1f, KeyCode.T);
         byte[] png = File.ReadAllBytes(Application.dataPath + "/Resources/Level Images/Level1_Frame.png");
         Assert.Equal("PNG", System.Text.Encoding.ASCII.GetString(png, 1, 3));
-        File.Delete(Application.dataPath + "Level1_6_1280X720.png");
+        File.Delete(Application.dataPath + "/Level1_6_1280X720.jpg");
         PlayerPrefs.SetInt("Screenshot", 4);
         Hold(0.1f, KeyCode.S);
         Assert.Equal(5, PlayerPrefs.GetInt("Screenshot"));
-        Assert.Equal(0xFF, File.ReadAllBytes(Application.dataPath + "Level1_6_1280X720.png")[0]);
+        Assert.Equal(0xFF, File.ReadAllBytes(Application.dataPath + "/Level1_6_1280X720.jpg")[0]);
     }
 
     [Fact]
