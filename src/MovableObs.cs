@@ -161,8 +161,7 @@ public class MovableObs : MonoBehaviour
                 {
                     // Ease runs from speed/easeStrength up to full speed by remaining-distance
                     // fraction: with speed 3 and strength 2, speed goes from 1.5 toward 3.
-                    var newSpeed = EasingFunction.GetEasingFunction(chosenEaseType).Invoke(speedDefault / easeStrength, speedDefault, Vector3.Distance(objectToMove.position, points[targetIndex]) / totalDistance);
-                    speed = newSpeed;
+                    speed = EasingFunction.GetEasingFunction(chosenEaseType).Invoke(speedDefault / easeStrength, speedDefault, Vector3.Distance(objectToMove.position, points[targetIndex]) / totalDistance);
                 }
                 var newPos = Vector3.MoveTowards(objectToMove.position, points[targetIndex], (Time.deltaTime) * speed);
                 if (myRigidBody != null)
