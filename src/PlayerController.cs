@@ -24,8 +24,8 @@ public class PlayerController : MonoBehaviour
     Rigidbody lightStickRb;
 
     [Header("Light Data")]
-    float myDirectionalLightDefaultInsensity;
-    float myCandleLightDefaultInsensity;
+    float myDirectionalLightDefaultIntensity;
+    float myCandleLightDefaultIntensity;
     float defaultCandleYPos;
     float lightEffectDefaultScale;
 
@@ -55,8 +55,8 @@ public class PlayerController : MonoBehaviour
     }
     void Start()
     {
-        myDirectionalLightDefaultInsensity = myDirectionalLight.intensity;
-        myCandleLightDefaultInsensity = myCandleLight.intensity;
+        myDirectionalLightDefaultIntensity = myDirectionalLight.intensity;
+        myCandleLightDefaultIntensity = myCandleLight.intensity;
         // Detached so the player's rotation does not turn the sun.
         myDirectionalLight.transform.parent = null;
         defaultCandleYPos = myCandleLight.transform.position.y;
@@ -123,10 +123,10 @@ public class PlayerController : MonoBehaviour
             });
             DeactivateLowCandle();
             myCandleLight.gameObject.SetActive(true);
-            myCandleLight.DOIntensity(myCandleLightDefaultInsensity, 0.1f);
+            myCandleLight.DOIntensity(myCandleLightDefaultIntensity, 0.1f);
             // Intensity is set at once, so the candle is at full brightness whatever the tween
             // does.
-            myCandleLight.intensity = myCandleLightDefaultInsensity;
+            myCandleLight.intensity = myCandleLightDefaultIntensity;
             lightEffect.DOScale(0.1f, 0.1f).OnComplete(() =>
             {
             });
@@ -137,7 +137,7 @@ public class PlayerController : MonoBehaviour
             myCandleLight.DOKill();
             DeactivateLowCandle();
             myDirectionalLight.gameObject.SetActive(true);
-            myDirectionalLight.DOIntensity(myDirectionalLightDefaultInsensity, 0.1f);
+            myDirectionalLight.DOIntensity(myDirectionalLightDefaultIntensity, 0.1f);
             myCandleLight.DOIntensity(0f,0.1f).OnComplete(() =>
             {
                 myCandleLight.gameObject.SetActive(false);
