@@ -57,12 +57,12 @@ public static class Scenes
         Collide(player, 0.5f, false);
         var controller = player.AddComponent<PlayerController>();
         controller.myAnimator = player.AddComponent<Animator>();
-        controller.myDirectionalLight = Lamp("Sun", 1f, true, Obj("Sun", new Vector3(0, 10, 0), player.transform));
+        controller.myDirectionalLight = Lamp(1f, true, Obj("Sun", new Vector3(0, 10, 0), player.transform));
         controller.lightStick = Obj("Light Stick", new Vector3(0.3f, 1f, 0.3f), player.transform).transform;
         controller.lightStick.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         Collide(controller.lightStick.gameObject, 0.1f, false).enabled = false;
-        controller.myCandleLight = Lamp("Candle", 2f, false, Obj("Candle", new Vector3(0.3f, 1.5f, 0.3f), controller.lightStick));
-        controller.myCandleLowLight = Lamp("Low Candle", 0.5f, false, Obj("Low Candle", new Vector3(0.3f, 1.5f, 0.3f), controller.lightStick));
+        controller.myCandleLight = Lamp(2f, false, Obj("Candle", new Vector3(0.3f, 1.5f, 0.3f), controller.lightStick));
+        controller.myCandleLowLight = Lamp(0.5f, false, Obj("Low Candle", new Vector3(0.3f, 1.5f, 0.3f), controller.lightStick));
         controller.lightEffect = Obj("Light Effect", new Vector3(0, 1, 0), player.transform).transform;
         var cameras = Obj("Camera Rig", new Vector3(0, 5, -6), player.transform);
         controller.camerasParent = cameras.transform;
@@ -144,7 +144,7 @@ public static class Scenes
 
     static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 44100), 2, 44100, false);
 
-    static Light Lamp(string name, float intensity, bool on, GameObject g)
+    static Light Lamp(float intensity, bool on, GameObject g)
     {
         var light = g.AddComponent<Light>();
         light.intensity = intensity;
